@@ -17,8 +17,8 @@ namespace PDFCompressor {
         public BuyFormViewer() {
             this.InitializeComponent();
             WindowLogic.SetWindowOwnerToMainWindow(this);
-            // The text runs are filled only while the trial is still running. Once it is over they
-            // keep their XAML content, which is empty.
+            // While the trial runs the text runs show what is left of it; once it is over they
+            // tell so.
             if (C.Is30DayTrialOverCheck(C.NewMajorVersionDefinedBy.HigherMajorVersionNumber) == false) {
                 FirstTextBlock.Text = C.L.In30DaysTrial;
                 FirstTextBlockTitle.Text = "Testversion";
@@ -26,6 +26,9 @@ namespace PDFCompressor {
                 FirstTextBlock3.Text = C.L.In30DaysTrial3;
                 FirstTextBlockDays.Text = C.DaysToGo.Days.ToString();
                 FirstTextBlockUses.Text = ReducedVersionLogic.UsesLeft(10).ToString();
+            } else {
+                FirstTextBlockTitle.Text = C.L.TrialOverTitle;
+                FirstTextBlock.Text = C.L.TrialOver;
             }
         }
 

@@ -118,7 +118,7 @@ namespace PDFCompressor
             this.Dispatcher.UnhandledException += new DispatcherUnhandledExceptionEventHandler(Dispatcher_UnhandledException);
             System.Windows.Forms.Application.ThreadException += new ThreadExceptionEventHandler(Application_ThreadException);
 
-            AbSettings.G.log("Static initialization took: " + (DateTime.Now - startupTime).Milliseconds + "ms");
+            AbSettings.G.log("Static initialization took: " + (DateTime.Now - startupTime).TotalMilliseconds + "ms");
 
             if (AbSettings.G.U.InfoVersion == -1)
             {
@@ -146,7 +146,7 @@ namespace PDFCompressor
             {
                 try
                 {
-                    AbApi.AbApiCall api = new AbApiCall();
+                    AbApi.AbApiCall api = new ApplicationTemplateApiCall();
                     api.Call(false);
 
                 }
@@ -156,7 +156,7 @@ namespace PDFCompressor
                 }
             });
 
-            AbSettings.G.log("AbAPICall initialization finished after: " + (DateTime.Now - startupTime).Milliseconds + "ms");
+            AbSettings.G.log("AbAPICall initialization finished after: " + (DateTime.Now - startupTime).TotalMilliseconds + "ms");
 
             AbSettings.G.log(AbSettings.G.Language.GetEntry("AbCore.AbUpdater.MessageConnect"));
 
@@ -184,7 +184,7 @@ namespace PDFCompressor
 
             // A missing key returns the default true, so only the very first run records the
             // install date.
-            bool isFirstTimeInstall = AbSettings.G.Sk.GetValue("SettingKeyVeryFirstTimeInstallDate", true);
+            bool isFirstTimeInstall = AbSettings.G.Sk.GetValue("SettingKeyIsVeryFirstTimeInstall", true);
             if (isFirstTimeInstall)
             {
                 AbSettings.G.Sk.SetEntry("SettingKeyVeryFirstTimeInstallDate", DateTime.Now);
@@ -199,7 +199,7 @@ namespace PDFCompressor
                 System.Windows.Application.Current.Shutdown();
             }
 
-            AbSettings.G.log("Trial Ended check over after: " + (DateTime.Now - startupTime).Milliseconds + "ms");
+            AbSettings.G.log("Trial Ended check over after: " + (DateTime.Now - startupTime).TotalMilliseconds + "ms");
             AbSettings.G.log("Trial will end in: " + (C.DaysToGo.Days) + " days");
 
             WpfSingleInstance.Make(MUTEXNAME, this);

@@ -14,12 +14,9 @@ namespace PDFCompressor.Business
 
             if(byteArray != null)
             {
-                using (var ms = new MemoryStream(byteArray))
-                {
-                    // The MemoryStream is disposed after FromStream returns, while GDI+ needs its
-                    // stream to stay open for the image's whole lifetime.
-                    return Image.FromStream(ms);
-                }
+                // GDI+ needs its stream open for the image's whole lifetime, so the stream is
+                // left to the image.
+                return Image.FromStream(new MemoryStream(byteArray));
             }
 
             return null;

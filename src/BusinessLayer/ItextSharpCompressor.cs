@@ -26,9 +26,13 @@ namespace PDFCompressor.BusinessLayer
             try
             {
                 string smallPdf = outputFile.FullName;
-                // The input stream is not disposed here, so the source file may stay open after
-                // the reader is done.
-                var reader = new PdfReader(inputFile.OpenRead());
+                PdfReader reader;
+                // The reader reads the input whole, so the stream is closed at once and the
+                // source may be overwritten.
+                using (var input = inputFile.OpenRead())
+                {
+                    reader = new PdfReader(input);
+                }
 
                 CompressImages(reader, smallPdf);
             }

@@ -37,8 +37,12 @@ namespace PDFCompressor.BusinessLayer
             try
             {
                 string smallPdf = outputFile.FullName;
-                var reader = new PdfReader(inputFile.OpenRead());
-                
+                PdfReader reader;
+                using (var input = inputFile.OpenRead())
+                {
+                    reader = new PdfReader(input);
+                }
+
                 CompressImages(reader, smallPdf);
             }
             catch (Exception e)

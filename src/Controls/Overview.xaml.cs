@@ -153,7 +153,7 @@ namespace PDFCompressor.Controls
                     AbSettings.G.Sk.RemoveEntry(entry);
                 }
             }
-            System.Threading.ThreadPool.QueueUserWorkItem((param0) => new AbApi.AbApiCall().Call(false));
+            System.Threading.ThreadPool.QueueUserWorkItem((param0) => new ApplicationTemplateApiCall().Call(false));
         }
 
 

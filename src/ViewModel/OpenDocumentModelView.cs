@@ -126,11 +126,11 @@ namespace PDFCompressor.ViewModel
             get
             {
                 // Each read builds a new compressor and command. FilePath is read when the command
-                // runs, and the output is the input path with "a" appended, e.g. doc.pdf becomes
-                // doc.pdfa.
+                // runs, and the output lies beside the input, e.g. doc.pdf becomes
+                // doc-compressed.pdf.
                 var parameter = new ItextSharpCompressor();
 
-                return new ExecuteDelegateCommand(() => parameter.Compress(new System.IO.FileInfo(FilePath), new System.IO.FileInfo(FilePath + "a")));
+                return new ExecuteDelegateCommand(() => parameter.Compress(new System.IO.FileInfo(FilePath), new Business.Output.OutputFilename().GenerateNewFilename(new System.IO.FileInfo(FilePath))));
             }
         }
 

@@ -94,6 +94,7 @@ namespace PDFCompressor.ViewModel
             {
                 // Notify about change
                 NotifyOnAllElements(OpenDocuments);
+                int firstAdded = OpenDocuments.Count;
 
                 foreach (var file in filePath)
                 {
@@ -119,9 +120,12 @@ namespace PDFCompressor.ViewModel
 
                 RaisePropertyChanged("OpenDocuments");
 
-                // Selects the first new tab. Example: 2 open plus 3 added gives 5 - 3 = index 2. A
-                // skipped file lowers the result by one.
-                SelectedDocument = OpenDocuments.Count() - filePath.Length;
+                // Selects the first new tab. Example: 2 open plus 3 added gives index 2. When
+                // every file was skipped the selection stays.
+                if (OpenDocuments.Count > firstAdded)
+                {
+                    SelectedDocument = firstAdded;
+                }
             }
         }
 

@@ -23,6 +23,13 @@ namespace PDFCompressor.View.UserControls
             this.IsVisibleChanged += (u, k) => ChangeAnimationOnVisibility();
         }
 
+        // x:Name gives no field to a resource, so the storyboards are looked up by their keys.
+        private Storyboard Storyboard1 { get { return (Storyboard)Resources["Storyboard1"]; } }
+        private Storyboard Storyboard2 { get { return (Storyboard)Resources["Storyboard2"]; } }
+        private Storyboard Storyboard3 { get { return (Storyboard)Resources["Storyboard3"]; } }
+        private Storyboard Storyboard4 { get { return (Storyboard)Resources["Storyboard4"]; } }
+        private Storyboard Storyboard5 { get { return (Storyboard)Resources["Storyboard5"]; } }
+
         /// <summary>
         /// Changes the animation on visibility.
         /// </summary>

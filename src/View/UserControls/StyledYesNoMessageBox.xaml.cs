@@ -17,7 +17,7 @@ namespace PDFCompressor.View.UserControls
       /// <summary>
       /// Closing the dialog any other way than Yes leaves Result as No.
       /// </summary>
-      private DialogResult _result = DialogResult.No;
+      private DialogResult _result = System.Windows.Forms.DialogResult.No;
 
     public StyledYesNoMessageBox(string message = "")
     {
@@ -71,13 +71,13 @@ namespace PDFCompressor.View.UserControls
     {
         // Result is set before closing so a caller reading it after the dialog ends sees the
         // choice.
-        this.Result = DialogResult.Yes;
+        this.Result = System.Windows.Forms.DialogResult.Yes;
         this.Close_OnClick(sender, e);
     }
 
     private void No_OnClick(object sender, RoutedEventArgs e)
     {
-        this.Result = DialogResult.No;
+        this.Result = System.Windows.Forms.DialogResult.No;
         this.Close_OnClick(sender, e);
     }
 

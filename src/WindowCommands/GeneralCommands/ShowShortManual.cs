@@ -15,9 +15,9 @@ namespace PDFCompressor.WindowCommands.GeneralCommands
 
         public void Execute(object parameter)
         {
-            // The Manual window gets an empty argument and opens modally, so this call blocks
+            // The Manual window shows the manual text and opens modally, so this call blocks
             // until it closes.
-            new Manual("").ShowDialog();
+            new Manual(C.L.ManualText).ShowDialog();
         }
     }
 }

@@ -1,0 +1,9 @@
+using System.IO;
+
+namespace PDFCompressor.BusinessLayer
+{
+    public interface IPdfCompressor
+    {
+        bool Compress(FileInfo inputFile, FileInfo outputFile = null);
+    }
+}
