@@ -1,0 +1,79 @@
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using iTextSharp.text.pdf;
+using PDFCompressor.Business;
+using PDFCompressor.BusinessLayer;
+using Xunit;
+
+namespace PDFCompressor.Tests
+{
+    public class ReadingTests
+    {
+        public ReadingTests()
+        {
+            TestEnvironment.Init();
+        }
+
+        private static PRStream PhotoStream()
+        {
+            var reader = new PdfReader(TestEnvironment.Data("photo.pdf"));
+            var resources = (PdfDictionary)PdfReader.GetPdfObject(reader.GetPageN(1).Get(PdfName.RESOURCES));
+            var xObject = (PdfDictionary)PdfReader.GetPdfObject(resources.Get(PdfName.XOBJECT));
+            return (PRStream)xObject.GetAsStream(xObject.Keys.Single());
+        }
+
+        [Fact]
+        public void PageCountAndText()
+        {
+            string notPdf = Path.Combine(TestEnvironment.NewFolder(), "note.pdf");
+            File.WriteAllText(notPdf, "no pdf here");
+
+            Assert.Equal(1, PdfReaderImpl.GetPageCount(TestEnvironment.Data("text.pdf")));
+            Assert.Equal(0, PdfReaderImpl.GetPageCount(notPdf));
+            Assert.Contains("Hello compressed world", PdfReaderImpl.ReadPdfFile(TestEnvironment.Data("text.pdf")));
+        }
+
+        [Fact]
+        public void ImageFromStreamCanBeSavedLater()
+        {
+            using (var image = System.Drawing.Image.FromStream(new MemoryStream(PdfHelper.CreateByteArrayFromPrStream(PhotoStream()))))
+            {
+                Assert.Equal(1600, image.Width);
+            }
+
+            System.Drawing.Image photo = PdfHelper.CreateImageFromPrStream(PhotoStream());
+            using (var saved = new MemoryStream())
+            {
+                photo.Save(saved, ImageFormat.Png);
+                Assert.True(saved.Length > 0);
+            }
+            Assert.Equal(1200, photo.Height);
+        }
+
+        [Fact]
+        public void FlatDecodeGivesThePlainBytes()
+        {
+            string folder = TestEnvironment.NewFolder();
+            string plain = Path.Combine(folder, "plain.txt");
+            string plainDotNet = Path.Combine(folder, "plainDotNet.txt");
+
+            PdfHelper.FlatDecode(TestEnvironment.Data("content.zlib"), plain);
+            PdfHelper.FlatDecodeDotNet(TestEnvironment.Data("content.zlib"), plainDotNet);
+
+            Assert.Equal(File.ReadAllBytes(TestEnvironment.Data("content.txt")), File.ReadAllBytes(plain));
+            Assert.Equal(File.ReadAllBytes(plain), File.ReadAllBytes(plainDotNet));
+        }
+
+        [Fact]
+        public void UncompressXRefWritesAPdfWithTheSamePages()
+        {
+            string dest = Path.Combine(TestEnvironment.NewFolder(), "copy.pdf");
+
+            PdfHelper.UncompressXRefFromPdf(TestEnvironment.Data("text.pdf"), dest);
+
+            Assert.Equal(1, PdfReaderImpl.GetPageCount(dest));
+            Assert.Contains("Hello compressed world", PdfReaderImpl.ReadPdfFile(dest));
+        }
+    }
+}
