@@ -78,15 +78,7 @@ namespace AbApi
 
         public static LanguageStrings Instance
         {
-            get
-            {
-                if (_instance == null)
-                {
-                    _instance = new LanguageStrings();
-                    LanguageFactory.FillInstance(typeof(LanguageStrings), _instance, "AbCore.AbApi.");
-                }
-                return _instance;
-            }
+            get { return _instance ?? (_instance = LanguageFactory.Filled(new LanguageStrings(), "AbCore.AbApi.")); }
         }
 
         [System.ComponentModel.DefaultValue("The language file was updated.")]

@@ -128,15 +128,7 @@ namespace AbGui
 
         public static LanguageStrings Instance
         {
-            get
-            {
-                if (_instance == null)
-                {
-                    _instance = new LanguageStrings();
-                    LanguageFactory.FillInstance(typeof(LanguageStrings), _instance, "AbCore.AbGui.");
-                }
-                return _instance;
-            }
+            get { return _instance ?? (_instance = LanguageFactory.Filled(new LanguageStrings(), "AbCore.AbGui.")); }
         }
 
         [System.ComponentModel.DefaultValue("Thank you for registering. The program is unlocked.")]

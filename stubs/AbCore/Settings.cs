@@ -194,6 +194,12 @@ namespace AbSettings
             }
         }
 
+        internal static T Filled<T>(T instance, string prefix)
+        {
+            FillInstance(typeof(T), instance, prefix);
+            return instance;
+        }
+
         /// <summary>Sets each named member of the view model to its key's entry.</summary>
         public static void LocalizeVMFields(object vm, Type languageType, Dictionary<string, string> memberToKey)
         {
