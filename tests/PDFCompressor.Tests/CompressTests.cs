@@ -113,19 +113,12 @@ namespace PDFCompressor.Tests
             Assert.True(File.Exists(Path.Combine(copy.DirectoryName, "photo-compressed.pdf")));
         }
 
-        private static iTextSharp.text.pdf.PRStream ImageStream(iTextSharp.text.pdf.PdfReader reader)
-        {
-            var resources = (iTextSharp.text.pdf.PdfDictionary)iTextSharp.text.pdf.PdfReader.GetPdfObject(reader.GetPageN(1).Get(iTextSharp.text.pdf.PdfName.RESOURCES));
-            var xObject = (iTextSharp.text.pdf.PdfDictionary)iTextSharp.text.pdf.PdfReader.GetPdfObject(resources.Get(iTextSharp.text.pdf.PdfName.XOBJECT));
-            return (iTextSharp.text.pdf.PRStream)xObject.GetAsStream(xObject.Keys.Single());
-        }
-
         [Fact]
         public void FlateAndCcittImagesTakeTheirPaths()
         {
             var compressor = new ImageCompressorDotNet();
 
-            compressor.Load(ImageStream(new iTextSharp.text.pdf.PdfReader(TestEnvironment.Data("flate.pdf"))), 50);
+            compressor.Load(TestEnvironment.ImageStream("flate.pdf"), 50);
             Assert.Equal(System.Drawing.Imaging.ImageFormat.Jpeg, compressor.ImgFormat);
             Assert.True(compressor.IsSmaller);
             using (var image = System.Drawing.Image.FromStream(new MemoryStream(compressor.ByteArray)))
@@ -133,7 +126,7 @@ namespace PDFCompressor.Tests
                 Assert.Equal(120, image.Width);
             }
 
-            compressor.Load(ImageStream(new iTextSharp.text.pdf.PdfReader(TestEnvironment.Data("ccitt.pdf"))), 50);
+            compressor.Load(TestEnvironment.ImageStream("ccitt.pdf"), 50);
             Assert.NotEqual(System.Drawing.Imaging.ImageFormat.Jpeg, compressor.ImgFormat);
             using (var image = System.Drawing.Image.FromStream(new MemoryStream(compressor.ByteArray)))
             {

@@ -15,14 +15,6 @@ namespace PDFCompressor.Tests
             TestEnvironment.Init();
         }
 
-        private static PRStream PhotoStream()
-        {
-            var reader = new PdfReader(TestEnvironment.Data("photo.pdf"));
-            var resources = (PdfDictionary)PdfReader.GetPdfObject(reader.GetPageN(1).Get(PdfName.RESOURCES));
-            var xObject = (PdfDictionary)PdfReader.GetPdfObject(resources.Get(PdfName.XOBJECT));
-            return (PRStream)xObject.GetAsStream(xObject.Keys.Single());
-        }
-
         [Fact]
         public void PageCountAndText()
         {
@@ -37,12 +29,12 @@ namespace PDFCompressor.Tests
         [Fact]
         public void ImageFromStreamCanBeSavedLater()
         {
-            using (var image = System.Drawing.Image.FromStream(new MemoryStream(PdfHelper.CreateByteArrayFromPrStream(PhotoStream()))))
+            using (var image = System.Drawing.Image.FromStream(new MemoryStream(PdfHelper.CreateByteArrayFromPrStream(TestEnvironment.ImageStream("photo.pdf")))))
             {
                 Assert.Equal(1600, image.Width);
             }
 
-            System.Drawing.Image photo = PdfHelper.CreateImageFromPrStream(PhotoStream());
+            System.Drawing.Image photo = PdfHelper.CreateImageFromPrStream(TestEnvironment.ImageStream("photo.pdf"));
             using (var saved = new MemoryStream())
             {
                 photo.Save(saved, ImageFormat.Png);

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using iTextSharp.text.pdf;
 using AbSettings;
 using Xunit;
 
@@ -22,6 +24,15 @@ namespace PDFCompressor.Tests
         public static string Data(string name)
         {
             return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", name);
+        }
+
+        /// <summary>The stream of the one image on the first page of a test PDF.</summary>
+        public static PRStream ImageStream(string name)
+        {
+            var reader = new PdfReader(Data(name));
+            var resources = (PdfDictionary)PdfReader.GetPdfObject(reader.GetPageN(1).Get(PdfName.RESOURCES));
+            var xObject = (PdfDictionary)PdfReader.GetPdfObject(resources.Get(PdfName.XOBJECT));
+            return (PRStream)xObject.GetAsStream(xObject.Keys.Single());
         }
 
         /// <summary>A new empty folder for one test's files.</summary>
