@@ -1,7 +1,5 @@
 using System.Drawing.Imaging;
 using System.IO;
-using System.Linq;
-using iTextSharp.text.pdf;
 using PDFCompressor.Business;
 using PDFCompressor.BusinessLayer;
 using Xunit;
