@@ -57,7 +57,8 @@ namespace PDFCompressor.Tests
 
             Assert.True(server.Wait(TimeSpan.FromSeconds(10)));
             Assert.Contains("strangeKey=" + Uri.EscapeDataString(G.S.ApplicationTitle).Replace("%20", "+"), server.Result);
-            string log = File.ReadAllText(G.GetLogFilePath()).Substring((int)logLength);
+            byte[] logBytes = File.ReadAllBytes(G.GetLogFilePath());
+            string log = Encoding.UTF8.GetString(logBytes, (int)logLength, logBytes.Length - (int)logLength);
             Assert.Contains("Replacing key", log);
         }
     }
