@@ -54,8 +54,9 @@ namespace PDFCompressor
                     System.Diagnostics.Process.Start(editor, "filepath=\"" + AbSettings.G.GetLocalAppDataLangPath() + "default.lang\" appName=\"" + AbSettings.G.S.AppName + "\" showinstructions=true");
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                AbSettings.G.log(ex);
             }
             finally
             {

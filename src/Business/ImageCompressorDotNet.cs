@@ -44,8 +44,8 @@ namespace PDFCompressor.Business
         private byte[] GetCompressedImage(PdfObject pdfObject, byte[] oldBytes, PRStream streamObject)
         {
             // A single filter written as an array prints with brackets, so stripping them lets it
-            // match a name. A chain of several filters matches none and is left as is.
-            var filter = pdfObject.ToString().Replace("[", string.Empty).Replace("]", string.Empty);
+            // match a name. A chain of several filters, or none, matches no name and is left as is.
+            var filter = (pdfObject == null ? string.Empty : pdfObject.ToString()).Replace("[", string.Empty).Replace("]", string.Empty);
             var hasMask = streamObject.Get(PdfName.SMASK) != null;
 
             if (filter.Equals(PdfName.DCTDECODE.ToString())
@@ -118,6 +118,7 @@ namespace PDFCompressor.Business
                     return pngBytes;
                 }
 
+                ImgFormat = ImageFormat.Tiff;
                 return tiffBytes;
             }
             
@@ -147,6 +148,8 @@ namespace PDFCompressor.Business
             myImageCodecInfo = this.GetEncoder(ImageFormat.Jpeg);
 
             jpgBytes = this.CreateSmallestImageArray(image, myImageCodecInfo, myEncoderParameter);
+            if (scale)
+                image.Dispose();
             
             return jpgBytes;
         }
@@ -160,7 +163,8 @@ namespace PDFCompressor.Business
             int sourceWidth = imgPhoto.Width;
             int sourceHeight = imgPhoto.Height;
 
-            if (sourceWidth < sourceHeight)
+            // A target box of the other orientation is turned to match the source.
+            if ((sourceWidth < sourceHeight) != (newWidth < newHeight))
             {
                 int buff = newWidth;
 

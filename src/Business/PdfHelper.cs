@@ -25,8 +25,8 @@ namespace PDFCompressor.Business
         public static byte[] CreateByteArrayFromPrStream(PRStream streamObject)
         {
             var filterObject = streamObject.Get(PdfName.FILTER);
-            // Throws when the stream has no FILTER entry.
-            var filter = filterObject.ToString();
+            // A stream with no FILTER entry matches no filter below.
+            var filter = filterObject == null ? string.Empty : filterObject.ToString();
 
             // Only JPEG, Flate and CCITT images are converted; for any other filter the result is
             // null.
@@ -57,7 +57,8 @@ namespace PDFCompressor.Business
 
             DeflateStream inputStream = new DeflateStream(originalStream, CompressionMode.Decompress);
 
-            using (Stream outputStream = File.OpenWrite(outputFile))
+            using (inputStream)
+            using (Stream outputStream = File.Create(outputFile))
             {
                 inputStream.CopyTo(outputStream);
             }
@@ -68,7 +69,7 @@ namespace PDFCompressor.Business
             // Read existing PDF
             PdfReader reader = new PdfReader(src);
             // Open a file for writing the result
-            PdfStamper stamper = new PdfStamper(reader, new FileStream(dest, FileMode.OpenOrCreate));
+            PdfStamper stamper = new PdfStamper(reader, new FileStream(dest, FileMode.Create));
             // Close the resources
             stamper.Close();
             reader.Close();

@@ -22,9 +22,9 @@ namespace PDFCompressor.BusinessLayer
                 {
                     ITextExtractionStrategy strategy = new SimpleTextExtractionStrategy();
                     string tempString = PdfTextExtractor.GetTextFromPage(pdfReader, page, strategy);
-                    // Turns the text from the system default code page into UTF-8 bytes and then
-                    // back into a string.
-                    tempString = Encoding.UTF8.GetString(Encoding.Convert(Encoding.Default, Encoding.UTF8, Encoding.Default.GetBytes(tempString)));
+                    // Turns the text into UTF-8 bytes and back into a string, which keeps every
+                    // character.
+                    tempString = Encoding.UTF8.GetString(Encoding.Convert(Encoding.UTF8, Encoding.UTF8, Encoding.UTF8.GetBytes(tempString)));
                     text.Append(tempString);
                 }
 

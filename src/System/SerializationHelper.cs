@@ -18,15 +18,15 @@ namespace System
             byte[] temp = new byte[ms.Length];
             ms.Read(temp, 0, temp.Length);
             ms.Close();
-            // The bytes become text through Encoding.Default, and Deserialize turns text back into
-            // bytes with the same encoding, so the two methods must keep matching encodings.
-            return System.Text.Encoding.Default.GetString(temp);
+            // The serializer writes UTF-8, so the bytes become text through Encoding.UTF8, and
+            // Deserialize turns text back into bytes with the same encoding.
+            return System.Text.Encoding.UTF8.GetString(temp);
         }
 
         public static object Deserialize(Type type, string xml)
         {
             MemoryStream ms = new MemoryStream();
-            byte[] temp = System.Text.Encoding.Default.GetBytes(xml);
+            byte[] temp = System.Text.Encoding.UTF8.GetBytes(xml);
             ms.Write(temp, 0, temp.Length);
             ms.Position = 0;
             

@@ -1,5 +1,6 @@
 using System.Windows.Input;
 using System.Windows.Media;
+using PDFCompressor.BusinessLayer;
 using PDFCompressor.Utils;
 using PDFCompressor.ViewModel.Commands;
 
@@ -20,12 +21,12 @@ namespace PDFCompressor.ViewModel
 
         public ICommand PreviousPdfPage
         {
-            get { return new ExecuteDelegateCommand(() => Page--); }
+            get { return new ExecuteDelegateCommand(() => { if (Page > 1) Page--; }); }
         }
 
         public ICommand NextPdfPage
         {
-            get { return new ExecuteDelegateCommand(() => Page++); }
+            get { return new ExecuteDelegateCommand(() => { if (Page < PdfReaderImpl.GetPageCount(_path)) Page++; }); }
         }
 
         private int _page = 1;

@@ -114,7 +114,7 @@ namespace PDFCompressor.Tests
         }
 
         [Fact]
-        public void FlateAndCcittImagesTakeTheirPaths()
+        public void EachImageFilterTakesItsPath()
         {
             var compressor = new ImageCompressorDotNet();
 
@@ -131,6 +131,22 @@ namespace PDFCompressor.Tests
             using (var image = System.Drawing.Image.FromStream(new MemoryStream(compressor.ByteArray)))
             {
                 Assert.Equal(400, image.Width);
+            }
+
+            compressor.Load(TestEnvironment.ImageStream("raw.pdf"), 50);
+            Assert.False(compressor.IsSmaller);
+            Assert.Null(PdfHelper.CreateByteArrayFromPrStream(TestEnvironment.ImageStream("raw.pdf")));
+        }
+
+        [Fact]
+        public void ScalingKeepsAPortraitImageUpright()
+        {
+            var portrait = new System.Drawing.Bitmap(30, 60);
+            portrait.SetResolution(96, 96);
+            using (var scaled = new ImageCompressorDotNet().resizeImage(portrait, 15, 30))
+            {
+                Assert.Equal(15, scaled.Width);
+                Assert.Equal(30, scaled.Height);
             }
         }
     }

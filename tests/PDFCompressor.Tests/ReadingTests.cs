@@ -1,7 +1,9 @@
+using System;
 using System.Drawing.Imaging;
 using System.IO;
 using PDFCompressor.Business;
 using PDFCompressor.BusinessLayer;
+using PDFCompressor.ViewModel;
 using Xunit;
 
 namespace PDFCompressor.Tests
@@ -22,6 +24,7 @@ namespace PDFCompressor.Tests
             Assert.Equal(1, PdfReaderImpl.GetPageCount(TestEnvironment.Data("text.pdf")));
             Assert.Equal(0, PdfReaderImpl.GetPageCount(notPdf));
             Assert.Contains("Hello compressed world", PdfReaderImpl.ReadPdfFile(TestEnvironment.Data("text.pdf")));
+            Assert.Contains("Grüße", PdfReaderImpl.ReadPdfFile(TestEnvironment.Data("text.pdf")));
         }
 
         [Fact]
@@ -47,6 +50,7 @@ namespace PDFCompressor.Tests
             string folder = TestEnvironment.NewFolder();
             string plain = Path.Combine(folder, "plain.txt");
             string plainDotNet = Path.Combine(folder, "plainDotNet.txt");
+            File.WriteAllText(plainDotNet, new string('x', 5000));
 
             PdfHelper.FlatDecode(TestEnvironment.Data("content.zlib"), plain);
             PdfHelper.FlatDecodeDotNet(TestEnvironment.Data("content.zlib"), plainDotNet);
@@ -59,11 +63,30 @@ namespace PDFCompressor.Tests
         public void UncompressXRefWritesAPdfWithTheSamePages()
         {
             string dest = Path.Combine(TestEnvironment.NewFolder(), "copy.pdf");
+            File.WriteAllBytes(dest, new byte[400000]);
 
             PdfHelper.UncompressXRefFromPdf(TestEnvironment.Data("text.pdf"), dest);
 
             Assert.Equal(1, PdfReaderImpl.GetPageCount(dest));
             Assert.Contains("Hello compressed world", PdfReaderImpl.ReadPdfFile(dest));
+            Assert.True(new FileInfo(dest).Length < 100000);
+        }
+
+        [Fact]
+        public void ViewerModelPagesStayWithinTheDocument()
+        {
+            var viewer = new PdfViewerModelView { Path = TestEnvironment.Data("text.pdf") };
+
+            viewer.PreviousPdfPage.Execute(null);
+            Assert.Equal(1, viewer.Page);
+            viewer.NextPdfPage.Execute(null);
+            Assert.Equal(1, viewer.Page);
+        }
+
+        [Fact]
+        public void SerializedTextComesBackWhole()
+        {
+            Assert.Equal("Grüße", SerializationHelper.Deserialize(typeof(string), SerializationHelper.Serialize("Grüße")));
         }
     }
 }

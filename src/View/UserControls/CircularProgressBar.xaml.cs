@@ -11,15 +11,19 @@ namespace PDFCompressor.View.UserControls
 {
     public partial class CircularProgressBar : UserControl
     {
+        static CircularProgressBar()
+        {
+            // Passing true makes the class handler run even for ProgressDone events already marked
+            // handled. A class handler is registered once for the class.
+            EventManager.RegisterClassHandler(typeof(CircularProgressBar), CircularProgressBar.ProgressDoneEvent,
+                  new RoutedEventHandler(ProgressDoneEvHandler), true);
+        }
+
         public CircularProgressBar()
         {
             // InitializeComponent must run first: setting Angle below re-renders through
             // OnPropertyChanged, which writes to the named path parts.
             InitializeComponent();
-            // Passing true makes the class handler run even for ProgressDone events already marked
-            // handled.
-            EventManager.RegisterClassHandler(typeof(CircularProgressBar), CircularProgressBar.ProgressDoneEvent,
-                  new RoutedEventHandler(ProgressDoneEvHandler), true);
 
             // Brings Angle in line with the default Percentage (65 gives 234°) instead of Angle's
             // own default of 120.
@@ -28,7 +32,7 @@ namespace PDFCompressor.View.UserControls
             RenderInteractionArc();
         }
 
-        private void ProgressDoneEvHandler(Object sender, RoutedEventArgs e)
+        private static void ProgressDoneEvHandler(Object sender, RoutedEventArgs e)
         {
         }
 
@@ -342,7 +346,6 @@ namespace PDFCompressor.View.UserControls
                     else
                         Angle = 0;
                 }
-                return;
             }
             else
             {
@@ -484,7 +487,7 @@ namespace PDFCompressor.View.UserControls
         private void Knob_MouseLeave(object sender, MouseEventArgs e)
         {
             if (this.Cursor != Cursors.Wait)
-                Mouse.OverrideCursor = Cursors.Arrow;
+                Mouse.OverrideCursor = null;
         }
 
     }

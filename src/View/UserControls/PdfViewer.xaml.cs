@@ -90,17 +90,17 @@ namespace PDFCompressor.View.UserControls
         }
 
         /// <summary>
-        /// Static, so one value is shared by every PdfViewer. It is volatile because background
-        /// renders read it off the UI thread.
+        /// One value per PdfViewer. It is volatile because background renders read it off the UI
+        /// thread.
         /// </summary>
-        private static volatile int _activePreview = 0;
+        private volatile int _activePreview = 0;
 
         private static void OnPageChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             PdfViewer thisUserControl = (PdfViewer)d;
             // Stored before the render starts so a render for an earlier page can tell it has been
             // superseded.
-            _activePreview = thisUserControl.Page;
+            thisUserControl._activePreview = thisUserControl.Page;
 
             if (thisUserControl.Page != 1)
             {
@@ -183,7 +183,7 @@ namespace PDFCompressor.View.UserControls
 
             // The result is applied only if no newer page was requested during rendering;
             // otherwise it is discarded.
-            if (_activePreview == page)
+            if (thisUserControl._activePreview == page)
             {
                 // A null render shows the bundled NoPreview image.
                 if (img == null)

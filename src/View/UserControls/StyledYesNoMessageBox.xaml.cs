@@ -25,7 +25,8 @@ namespace PDFCompressor.View.UserControls
       WindowLogic.SetWindowOwnerToMainWindow(this);
 
       this.TextContent = message;
-        this.PutWindowOnMainWindowCenter();
+        // The dialog's size is known only once it is laid out.
+        this.Loaded += (sender, e) => this.PutWindowOnMainWindowCenter();
     }
 
     private void PutWindowOnMainWindowCenter()

@@ -19,8 +19,10 @@ namespace PDFCompressor.View.UserControls
         public Titlebar()
         {
             this.InitializeComponent();
-            // The title is rebuilt whenever G.CurrentLanguageChanged is raised.
-            G.CurrentLanguageChanged += this.G_CurrentLanguageChanged;
+            // The title is rebuilt whenever G.CurrentLanguageChanged is raised while the title bar
+            // is loaded; unloading lets go of the static event.
+            this.Loaded += (sender, e) => G.CurrentLanguageChanged += this.G_CurrentLanguageChanged;
+            this.Unloaded += (sender, e) => G.CurrentLanguageChanged -= this.G_CurrentLanguageChanged;
         }
 
         private void G_CurrentLanguageChanged(object sender, EventArgs e)

@@ -68,7 +68,7 @@ namespace PDFCompressor.ViewModel.Commands
         {
             if (_shutdownTask == -1)
             {
-                // Compress sets this back to true when it finishes.
+                // Compress sets this back to true when it finishes, and a cancelled dialog at once.
                 FlatNotScrollableHorizontalTabControl.DropEnabled = false;
                 _openDocumentsModelView.CompressProgress = 0;
 
@@ -89,6 +89,7 @@ namespace PDFCompressor.ViewModel.Commands
                 {
                     // A cancelled dialog leaves the bar full, as after a finished run.
                     _openDocumentsModelView.CompressProgress = 100;
+                    FlatNotScrollableHorizontalTabControl.DropEnabled = true;
                 }
             }
             else
@@ -150,47 +151,59 @@ namespace PDFCompressor.ViewModel.Commands
 
                 IPdfCompressor compressor = new ItextSharpStreamCompressor(_openDocumentsModelView.Quality, false);
 
-                if (_openDocumentsModelView != null && _openDocumentsModelView.OpenDocuments != null)
-                    foreach (var document in _openDocumentsModelView.OpenDocuments)
-                    {
-                        // A true result shows the buy window and ends the loop.
-                        if (ReducedVersionLogic.AddUse(10))
+                try
+                {
+                    if (_openDocumentsModelView != null && _openDocumentsModelView.OpenDocuments != null)
+                        foreach (var document in _openDocumentsModelView.OpenDocuments)
                         {
-                            CallTrialLimitDialog();
-                            break;
-                        }
+                            // A true result shows the buy window and ends the loop.
+                            if (ReducedVersionLogic.AddUse(10))
+                            {
+                                CallTrialLimitDialog();
+                                break;
+                            }
                        
                         
-                        var fileToCompress = new FileInfo(document.FilePath);
-                        var output = new DifferentFolderOutput(_folder).GenerateNewFilename(fileToCompress);
+                            var fileToCompress = new FileInfo(document.FilePath);
+                            var output = new DifferentFolderOutput(_folder).GenerateNewFilename(fileToCompress);
 
-                        // An existing file is replaced only if the user agrees. A declined file is
-                        // still counted, and its existing size is shown.
-                        if ((output.Exists == false) || CallOverwriteWindow(output.Name))
-                        {
-                            compressor.Compress(fileToCompress, output);
+                            // An existing file is replaced only if the user agrees. A declined file is
+                            // still counted, and its existing size is shown.
+                            if ((output.Exists == false) || CallOverwriteWindow(output.Name))
+                            {
+                                compressor.Compress(fileToCompress, output);
+                            }
+
+                            progressManager.AddToCurrentValue();
+
+                            // FileInfo caches Exists and Length from before compression, so Refresh is
+                            // needed to read the new size.
+                            output.Refresh();
+                            // The size is shown in megabytes with two decimals in the current culture.
+                            // For example, 1572864 bytes gives 1.50.
+                            document.CompressedFileSize = (output.Length / 1024d / 1024d).ToString("F");
+
+                            // End() makes the progress task stop and jump the bar to 100.
+                            if (_shutdownTask != 0)
+                            {
+                                progressManager.End();
+                                break;
+
+                            }
                         }
-
-                        progressManager.AddToCurrentValue();
-
-                        // FileInfo caches Exists and Length from before compression, so Refresh is
-                        // needed to read the new size.
-                        output.Refresh();
-                        // The size is shown in megabytes with two decimals in the current culture.
-                        // For example, 1572864 bytes gives 1.50.
-                        document.CompressedFileSize = (output.Length / 1024d / 1024d).ToString("F");
-
-                        // End() makes the progress task stop and jump the bar to 100.
-                        if (_shutdownTask != 0)
-                        {
-                            progressManager.End();
-                            break;
-
-                        }
-                    }
-
-                _shutdownTask = -1;
-                FlatNotScrollableHorizontalTabControl.DropEnabled = true;
+                }
+                catch (Exception e)
+                {
+                    // A failure, such as the missing output of a damaged file, ends the run like a
+                    // stop.
+                    G.log(e);
+                    progressManager.End();
+                }
+                finally
+                {
+                    _shutdownTask = -1;
+                    FlatNotScrollableHorizontalTabControl.DropEnabled = true;
+                }
 
                 
             }
