@@ -23,7 +23,7 @@ namespace PDFCompressor.Business
             Quality = quality;
             _lengthOld = bytes.Length;
 
-            this.ByteArray = this.GetCompressedImage(source.Get(PdfName.FILTER), bytes, (PRStream)source);
+            this.ByteArray = this.GetCompressedImage(source.Get(PdfName.FILTER), bytes, pdfStream);
         }
 
         public bool IsSmaller
@@ -53,7 +53,7 @@ namespace PDFCompressor.Business
             ||  filter.Equals(PdfName.CCITTFAXDECODE.ToString())
             )
             {
-                var pdfImage = new PdfImageObject((PRStream)streamObject);
+                var pdfImage = new PdfImageObject(streamObject);
                 var sourceImageBytes = pdfImage.GetImageAsBytes();
                 byte[] imageBytes = null;
 
@@ -138,7 +138,7 @@ namespace PDFCompressor.Business
 
                 // resizeImage disposes the image passed in, so from here on image refers only to
                 // the new bitmap.
-                image = this.resizeImage(image, (int)(image.Width * ResizeFactor), (int)(image.Height * ResizeFactor));
+                image = this.resizeImage(image, newWidth, newHeight);
 
                 ((Bitmap)image).SetResolution(((Bitmap)image).HorizontalResolution * widthratio, ((Bitmap)image).VerticalResolution * heightratio);
             }

@@ -74,7 +74,7 @@ namespace PDFCompressor.BusinessLayer
             // be read and replaced.
             if (obj.IsIndirect())
             {
-                PdfDictionary pdfDictionary = (PdfDictionary)PdfReader.GetPdfObject((PdfObject)obj);
+                PdfDictionary pdfDictionary = (PdfDictionary)PdfReader.GetPdfObject(obj);
                 PdfObject pdfObjectSubType = pdfDictionary.Get(PdfName.SUBTYPE);
 
                 if (pdfObjectSubType.Equals(PdfName.IMAGE))

@@ -4,7 +4,6 @@ using System.IO;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using PDFCompressor.Business;
-using SysImageFormat = System.Drawing.Imaging.ImageFormat;
 
 namespace PDFCompressor.BusinessLayer
 {
@@ -166,7 +165,7 @@ namespace PDFCompressor.BusinessLayer
             {
                 using (var img = System.Drawing.Image.FromStream(ms))
                 {
-                    newImage = Image.GetInstance(img, (SysImageFormat)compressedImageParam.ImgFormat);
+                    newImage = Image.GetInstance(img, compressedImageParam.ImgFormat);
                     newImage.SimplifyColorspace();
                     newImage.CompressionLevel = PdfStream.BEST_COMPRESSION;
                 }

@@ -62,8 +62,8 @@ namespace PDFCompressor.Business.ProgressManager
                         // This is the last step belonging to the unit just finished. For example,
                         // with 500 steps and 5 units, unit 0 gives (1/5)*500 - 1 = 99.
                         double nextTargetStep =
-                            Convert.ToDouble((((oldCurrentValue + 1)/Convert.ToDouble(_targetValue))*
-                                              Convert.ToDouble(_steps))) - 1;
+                            (((oldCurrentValue + 1)/Convert.ToDouble(_targetValue))*
+                                              Convert.ToDouble(_steps)) - 1;
 
                         while (step < nextTargetStep)
                         {
@@ -81,11 +81,11 @@ namespace PDFCompressor.Business.ProgressManager
         private double MakeProgressStep(double currentValue, double step, double stepDuration, double targetValue)
         {
             double nextCurrentValue = currentValue + 1;
-            double nextTargetStep = Convert.ToDouble((((nextCurrentValue + 1)/Convert.ToDouble(_targetValue))*
-                                                      Convert.ToDouble(_steps)) - 1);
+            double nextTargetStep = (((nextCurrentValue + 1)/Convert.ToDouble(_targetValue))*
+                                                      Convert.ToDouble(_steps)) - 1;
 
-            double currentTargetStep = Convert.ToDouble(((currentValue + 1)/Convert.ToDouble(_targetValue))*
-                                                        Convert.ToDouble(_steps));
+            double currentTargetStep = ((currentValue + 1)/Convert.ToDouble(_targetValue))*
+                                                        Convert.ToDouble(_steps);
 
             if (step < currentTargetStep)
             {
@@ -100,7 +100,7 @@ namespace PDFCompressor.Business.ProgressManager
             {
                 step++;
                 // Capped at 99.4 so that only the final call reports 100.
-                _percentageAction(Math.Min(Convert.ToDouble(step*100)/Convert.ToDouble(_steps), 99.4));
+                _percentageAction(Math.Min(step*100/Convert.ToDouble(_steps), 99.4));
             }
 
             return step;

@@ -380,7 +380,7 @@ namespace PDFCompressor.View.UserControls
             
             // Passes through OnPercentageChanged, which may reject values under MinPercentage. For
             // example, 270° gives 75 %.
-            Percentage = (((double)Angle / 360) * (100));
+            Percentage = ((Angle / 360) * (100));
         }
 
         /// <summary>

@@ -133,7 +133,6 @@ namespace PDFCompressor.View.UserControls
                 thisUserControl.PreviewWidth = 250;
             }
 
-            BackgroundWorker bgw = new BackgroundWorker();
             // Rendering runs on a thread-pool task so the UI thread is not blocked.
             System.Threading.Tasks.Task preview = new System.Threading.Tasks.Task(() => GeneratePreview(thisUserControl));
             preview.Start();
