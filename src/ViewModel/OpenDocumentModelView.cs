@@ -128,9 +128,9 @@ namespace PDFCompressor.ViewModel
                 // Each read builds a new compressor and command. FilePath is read when the command
                 // runs, and the output lies beside the input, e.g. doc.pdf becomes
                 // doc-compressed.pdf.
-                var parameter = new ItextSharpCompressor();
+                var compressor = new ItextSharpCompressor();
 
-                return new ExecuteDelegateCommand(() => parameter.Compress(new System.IO.FileInfo(FilePath), new Business.Output.OutputFilename().GenerateNewFilename(new System.IO.FileInfo(FilePath))));
+                return new ExecuteDelegateCommand(() => compressor.Compress(new System.IO.FileInfo(FilePath), new Business.Output.OutputFilename().GenerateNewFilename(new System.IO.FileInfo(FilePath))));
             }
         }
 
